@@ -61,7 +61,7 @@ namespace GalriRex
                     DES DES = new DESCryptoServiceProvider();
                     byte[] salt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
 
-                    DES.GenerateIV();
+                    DES.IV = new byte[8];
                     byte[] IV = DES.IV;
 
                     // Create a Key based on our password (and salt).
@@ -140,7 +140,7 @@ namespace GalriRex
                 DES DES = new DESCryptoServiceProvider();
                 byte[] salt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
 
-                DES.GenerateIV();
+                DES.IV = new byte[8];
                 byte[] IV = DES.IV;
 
                 // Create a Key based on our password (and salt).
@@ -238,8 +238,8 @@ namespace GalriRex
             DES DES = new DESCryptoServiceProvider();
             byte[] salt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
 
-            // Generate an IV.
-            DES.GenerateIV();
+            // A fixed (zero) IV, the same for encrypting and decrypting.
+            DES.IV = new byte[8];
             byte[] IV = DES.IV;
 
             // Create a Key based on password (salt) and the IV
@@ -309,8 +309,8 @@ namespace GalriRex
             DES DES = new DESCryptoServiceProvider();
             byte[] salt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
 
-            // Generate an IV.
-            DES.GenerateIV();
+            // A fixed (zero) IV, the same for encrypting and decrypting.
+            DES.IV = new byte[8];
             byte[] IV = DES.IV;
 
             byte[] salt1 = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
@@ -392,7 +392,7 @@ namespace GalriRex
             // Initialize the crypto provider.
             DES DES = new DESCryptoServiceProvider();
             byte[] salt = Encoding.ASCII.GetBytes("SALT_PLACEHOLDER");
-            DES.GenerateIV();
+            DES.IV = new byte[8];
             byte[] IV = DES.IV;
 
             byte[] salt1 = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
