@@ -11,7 +11,6 @@ namespace GalriRex
             // Creating AX1.AX2 checks the licence file, before any window.
             AX1 licence = AX1.AX2;
 
-            Application.EnableVisualStyles();
             Application.Run(new MainForm());
         }
     }
