@@ -36,8 +36,8 @@ namespace GalriRex
         public string BX3()
         {
             string full = "file:///" + Environment.CurrentDirectory + "\\FDD_files";
-            notetext = notetext.Replace("FDD_files", full);
-            return notetext;
+            string text = notetext.Replace("FDD_files", full);
+            return text;
         }
         #endregion CX1
 
