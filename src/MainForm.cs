@@ -43,13 +43,13 @@ namespace GalriRex
 
         private void Unlock_Click(object sender, EventArgs e)
         {
-            if (!AX1.AX2.AX5(serialBox.Text))
+            CX1.CX2.serialN = serialBox.Text;
+            if (!CX1.CX2.DX17())
             {
                 MessageBox.Show("The serial number is not valid.", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            CX1.CX2.serialN = serialBox.Text;
             CX1.CX2.licState = true;
             CX12.CX15.CXL11(BX1.DX1.DX3());
         }
