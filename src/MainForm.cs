@@ -20,7 +20,7 @@ namespace GalriRex
             picture.Dock = DockStyle.Top;
 
             WebBrowser contract = new WebBrowser();
-            contract.DocumentText = BX1.DX1.BX3();
+            contract.DocumentText = Contract.Instance.GetNoteText();
             contract.Dock = DockStyle.Fill;
 
             Button unlock = new Button();
@@ -51,7 +51,7 @@ namespace GalriRex
             }
 
             CX1.CX2.licState = true;
-            CX12.CX15.CXL11(BX1.DX1.DX3());
+            CX12.CX15.CXL11(Contract.Instance.GetProductPassword());
         }
     }
 }

@@ -3,16 +3,16 @@ using System.Windows.Forms;
 
 namespace GalriRex
 {
-    class BX1
+    class Contract
     {
-        public static BX1 DX1;
-        static BX1()
+        public static Contract Instance;
+        static Contract()
         {
-            DX1 = new BX1();
+            Instance = new Contract();
         }
 
 
-        public string DX3()
+        public string GetProductPassword()
         {
             return CX12.CX15.CX14(new byte[] { 7, 141, 0, 167, 85, 179, 232, 102, 69, 139, 75, 1, 17, 196, 205, 95, 103, 135, 23, 16, 226, 208, 203, 102, 15, 116, 117, 120, 239, 136, 241, 23 });
         }
@@ -27,19 +27,18 @@ namespace GalriRex
         }
         #endregion Ugovor
 
-        #region CX1
-        public BX1()
+        #region NoteText
+        public Contract()
         {
             LoadNoteText();
         }
         
-        public string BX3()
+        public string GetNoteText()
         {
             string full = "file:///" + Environment.CurrentDirectory + "\\FDD_files";
-            string text = notetext.Replace("FDD_files", full);
-            return text;
+            return notetext.Replace("FDD_files", full);
         }
-        #endregion CX1
+        #endregion NoteText
 
     }
 }
