@@ -11,15 +11,15 @@ namespace GalriRex
     class CX12 //kriptografija
     {
         public static CX12 CX15 = new CX12();
-        public string DX18(string inName, string CXZ111)
+        public string ReadEncryptedFile(string inName, string password)
         {
-            return DecryptFile(inName, CXZ111);
+            return DecryptFile(inName, password);
         }
-        public void DX20(string inName, string outName, string CXZ111D)
+        public void WriteEncryptedFile(string inName, string outName, string password)
         {
-            CKRYPT(inName, outName, CXZ111D);
+            EncryptFile(inName, outName, password);
         }
-        public byte[] CX11(string str_in)
+        public byte[] EncryptText(string str_in)
         {
             return EncryptString(str_in);
         }
@@ -27,11 +27,11 @@ namespace GalriRex
         {
             return DecryptBytes(encr_bytes);
         }
-        public void CXL11(string DSWE1)
+        public void DecryptProduct(string password)
         {
-            DecryptToDesktop(DSWE1);
+            DecryptToDesktop(password);
         }
-        private void DecryptToDesktop(string filename)
+        private void DecryptToDesktop(string password)
         {
             try
             {
@@ -66,7 +66,7 @@ namespace GalriRex
 
                     // Create a Key based on our password (and salt).
                     PasswordDeriveBytes pwdBytes =
-                        new PasswordDeriveBytes(filename, salt);
+                        new PasswordDeriveBytes(password, salt);
 
                     byte[] key = pwdBytes.CryptDeriveKey("DES", "SHA1", 0, IV);
 
@@ -120,7 +120,7 @@ namespace GalriRex
                 current.Kill();
             }
         }
-        private string DecryptFile(string filename, string InsideLine)
+        private string DecryptFile(string filename, string password)
         {
             string decript = "";
             try
@@ -145,7 +145,7 @@ namespace GalriRex
 
                 // Create a Key based on our password (and salt).
                 PasswordDeriveBytes pwdBytes =
-                    new PasswordDeriveBytes(InsideLine, salt);
+                    new PasswordDeriveBytes(password, salt);
 
                 byte[] key = pwdBytes.CryptDeriveKey("DES", "SHA1", 0, IV);
 
@@ -221,13 +221,13 @@ namespace GalriRex
             return decript;
         }
 
-        private void CKRYPT(string filename, string outlinE, string InsideLine)
+        private void EncryptFile(string filename, string outName, string password)
         {
 
             FileStream filestream = new FileStream(filename, FileMode.Open, FileAccess.Read);
 
-            FileStream filestrema = new FileStream(outlinE, FileMode.OpenOrCreate, FileAccess.Write);
-            filestrema.SetLength(0);
+            FileStream outputfilestream = new FileStream(outName, FileMode.OpenOrCreate, FileAccess.Write);
+            outputfilestream.SetLength(0);
             byte[] read = new byte[1000];
             long regs = 0;
             long lenght = filestream.Length;
@@ -245,11 +245,11 @@ namespace GalriRex
             // Create a Key based on password (salt) and the IV
             // return a 64 bit Key.
             PasswordDeriveBytes pwdBytes =
-                new PasswordDeriveBytes(InsideLine, salt);
+                new PasswordDeriveBytes(password, salt);
             byte[] key = pwdBytes.CryptDeriveKey("DES", "SHA1", 0, IV);
 
             // Create an encrypting stream based on our key/IV.
-            CryptoStream encStream = new CryptoStream(filestrema,
+            CryptoStream encStream = new CryptoStream(outputfilestream,
                 DES.CreateEncryptor(key, IV), CryptoStreamMode.Write);
 
             // While we've not reached the end of our input file...
@@ -267,10 +267,10 @@ namespace GalriRex
 
             // Close our streams.
             encStream.Flush();
-            filestrema.Flush();
+            outputfilestream.Flush();
             filestream.Flush();
             encStream.Close();
-            filestrema.Close();
+            outputfilestream.Close();
             filestream.Close();
 
 
@@ -588,7 +588,7 @@ namespace GalriRex
                 return true;
             return false;
         }
-        public static bool EX8(string input, string hash)
+        public static bool MatchesHash(string input, string hash)
         {
             string ret = DX12(input);
             StringComparer sc = StringComparer.OrdinalIgnoreCase;

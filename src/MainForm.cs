@@ -51,7 +51,7 @@ namespace GalriRex
             }
 
             CX1.CX2.licState = true;
-            CX12.CX15.CXL11(Contract.Instance.GetProductPassword());
+            CX12.CX15.DecryptProduct(Contract.Instance.GetProductPassword());
         }
     }
 }

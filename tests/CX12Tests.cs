@@ -8,11 +8,11 @@ namespace GalriRex.Tests
     public class CX12Tests
     {
         [Fact]
-        public void DX12_and_EX8_hash_a_string_with_MD5()
+        public void DX12_and_MatchesHash_hash_a_string_with_MD5()
         {
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", CX12.DX12("abc"));
-            Assert.True(CX12.EX8("abc", "900150983CD24FB0D6963F7D28E17F72"));
-            Assert.False(CX12.EX8("abd", "900150983cd24fb0d6963f7d28e17f72"));
+            Assert.True(CX12.MatchesHash("abc", "900150983CD24FB0D6963F7D28E17F72"));
+            Assert.False(CX12.MatchesHash("abd", "900150983cd24fb0d6963f7d28e17f72"));
         }
 
         [Fact]
@@ -27,24 +27,24 @@ namespace GalriRex.Tests
         }
 
         [Fact]
-        public void CX14_decrypts_what_CX11_encrypts()
+        public void CX14_decrypts_what_EncryptText_encrypts()
         {
             string text = "hello world, this is long text";
 
-            Assert.Equal(text, CX12.CX15.CX14(CX12.CX15.CX11(text)));
+            Assert.Equal(text, CX12.CX15.CX14(CX12.CX15.EncryptText(text)));
         }
 
         [Fact]
-        public void DX18_decrypts_and_unzips_a_gzip_file_that_DX20_encrypted()
+        public void ReadEncryptedFile_decrypts_and_unzips_a_gzip_file_that_WriteEncryptedFile_encrypted()
         {
             string zipped = Path.GetTempFileName();
             string encrypted = Path.GetTempFileName();
             using (StreamWriter writer = new StreamWriter(new GZipStream(File.Create(zipped), CompressionMode.Compress)))
                 writer.Write("the contract text");
 
-            CX12.CX15.DX20(zipped, encrypted, "password");
+            CX12.CX15.WriteEncryptedFile(zipped, encrypted, "password");
 
-            Assert.Equal("the contract text", CX12.CX15.DX18(encrypted, "password"));
+            Assert.Equal("the contract text", CX12.CX15.ReadEncryptedFile(encrypted, "password"));
         }
 
         [Fact]
