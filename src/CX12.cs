@@ -171,10 +171,10 @@ namespace GalriRex
                 dekriptovanStream.Flush();
                 dekriptovanStream.Seek(0, SeekOrigin.Begin);
 
-                MemoryStream backxMemStream = new MemoryStream();
+                MemoryStream decompressedStream = new MemoryStream();
 
 
-                backxMemStream.Position = 0;
+                decompressedStream.Position = 0;
 
                 System.IO.Compression.GZipStream Dekompresovanje = new System.IO.Compression.GZipStream(dekriptovanStream, System.IO.Compression.CompressionMode.Decompress);
 
@@ -186,15 +186,15 @@ namespace GalriRex
                     readM = Dekompresovanje.Read(buffer, 0, 10000);
                     if (readM == 0)
                         break;
-                    backxMemStream.Write(buffer, 0, readM);
+                    decompressedStream.Write(buffer, 0, readM);
                 }
                 Dekompresovanje.Close();
 
-                backxMemStream.Flush();
-                backxMemStream.Position = 0;
+                decompressedStream.Flush();
+                decompressedStream.Position = 0;
 
 
-                StreamReader sr = new StreamReader(backxMemStream);
+                StreamReader sr = new StreamReader(decompressedStream);
 
 
                 dekriptovanStream.Flush();
@@ -203,7 +203,7 @@ namespace GalriRex
 
 
                 sr.Close();
-                backxMemStream.Close();
+                decompressedStream.Close();
                 dekriptovanStream.Close();
 
 
@@ -278,8 +278,8 @@ namespace GalriRex
 
         private byte[] EncryptString(string str_in)
         {
-            MemoryStream SecureString = new MemoryStream();
-            SecureString.SetLength(0);
+            MemoryStream plainStream = new MemoryStream();
+            plainStream.SetLength(0);
 
             MemoryStream encriptovanStream = new MemoryStream();
             encriptovanStream.SetLength(0);
@@ -290,18 +290,18 @@ namespace GalriRex
 
 
             // Write the plain bytes into a memory stream.
-            SecureString.Write(bytIn, 0, bytIn.Length);
+            plainStream.Write(bytIn, 0, bytIn.Length);
             // Because we've written to the MemoryStream, we need to 
             // Seek back to the beginning in order to read it back.
-            SecureString.Flush();
-            SecureString.Seek(0, SeekOrigin.Begin);
+            plainStream.Flush();
+            plainStream.Seek(0, SeekOrigin.Begin);
 
 
 
             byte[] read = new byte[1000];
 
             long regs = 0;
-            long lenght = SecureString.Length;
+            long lenght = plainStream.Length;
             int numreed = 1;
 
 
@@ -313,12 +313,12 @@ namespace GalriRex
             DES.IV = new byte[8];
             byte[] IV = DES.IV;
 
-            byte[] salt1 = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
+            byte[] password = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
 
             // Create a Key based on password (salt) and the IV
             // return a 64 bit Key.
             PasswordDeriveBytes pwdBytes =
-                new PasswordDeriveBytes(salt1, salt);
+                new PasswordDeriveBytes(password, salt);
             byte[] key = pwdBytes.CryptDeriveKey("DES", "SHA1", 0, IV);
 
             // Create an encrypting stream based on our key/IV.
@@ -329,7 +329,7 @@ namespace GalriRex
             while (numreed != 0)
             {
                 // Read the next block of data...
-                numreed = SecureString.Read(read, 0, 1000);
+                numreed = plainStream.Read(read, 0, 1000);
 
                 // ...and write it to our encrypted stream.
                 encStream.Write(read, 0, numreed);
@@ -341,7 +341,7 @@ namespace GalriRex
             encStream.Flush();
             encStream.FlushFinalBlock();
             encriptovanStream.Flush();
-            SecureString.Flush();
+            plainStream.Flush();
             encriptovanStream.Seek(0, SeekOrigin.Begin);
 
 
@@ -361,30 +361,30 @@ namespace GalriRex
 
             }
 
-            byte[] outto = ListOfReadBytes.ToArray();
+            byte[] encryptedBytes = ListOfReadBytes.ToArray();
             encStream.Close();
             encriptovanStream.Close();
-            SecureString.Close();
-            return outto;
+            plainStream.Close();
+            return encryptedBytes;
         }
 
         private string DecryptBytes(byte[] encr_bytes)
         {
 
-            MemoryStream SecureString = new MemoryStream();
-            SecureString.SetLength(0);
+            MemoryStream encryptedStream = new MemoryStream();
+            encryptedStream.SetLength(0);
 
             MemoryStream dekriptovanStream = new MemoryStream();
             dekriptovanStream.SetLength(0);
 
-            SecureString.Write(encr_bytes, 0, encr_bytes.Length);
-            SecureString.Flush();
-            SecureString.Seek(0, SeekOrigin.Begin);
+            encryptedStream.Write(encr_bytes, 0, encr_bytes.Length);
+            encryptedStream.Flush();
+            encryptedStream.Seek(0, SeekOrigin.Begin);
 
             byte[] read = new byte[1000];
 
             long regs = 0;
-            long lenght = SecureString.Length;
+            long lenght = encryptedStream.Length;
 
             int numreed = 1;
 
@@ -395,11 +395,11 @@ namespace GalriRex
             DES.IV = new byte[8];
             byte[] IV = DES.IV;
 
-            byte[] salt1 = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
+            byte[] password = Encoding.ASCII.GetBytes("KEY_PLACEHOLDER");
 
             // Create a Key based on our password (and salt).
             PasswordDeriveBytes pwdBytes =
-                new PasswordDeriveBytes(salt1, salt);
+                new PasswordDeriveBytes(password, salt);
 
             byte[] key = pwdBytes.CryptDeriveKey("DES", "SHA1", 0, IV);
 
@@ -411,7 +411,7 @@ namespace GalriRex
             while (numreed != 0)
             {
                 // Read the next block from the encrypted data...
-                numreed = SecureString.Read(read, 0, 1000);
+                numreed = encryptedStream.Read(read, 0, 1000);
 
                 // ...and write the decrypted contents to stream.
                 decStream.Write(read, 0, numreed);
@@ -423,7 +423,7 @@ namespace GalriRex
             decStream.Flush();
             decStream.FlushFinalBlock();
             dekriptovanStream.Flush();
-            SecureString.Flush();
+            encryptedStream.Flush();
             dekriptovanStream.Seek(0, SeekOrigin.Begin);
 
 
@@ -450,7 +450,7 @@ namespace GalriRex
 
             decStream.Close();
             dekriptovanStream.Close();
-            SecureString.Close();
+            encryptedStream.Close();
 
 
             return outstr;
