@@ -51,8 +51,6 @@ namespace GalriRex
 
                     byte[] read = new byte[1000];
 
-                    long regs = 0;
-                    long lenght = filestream.Length;
 
                     int numreed = 1;
 
@@ -82,8 +80,6 @@ namespace GalriRex
 
                         // ...and write the decrypted contents to stream.
                         decStream.Write(read, 0, numreed);
-
-                        regs += numreed;
 
                     }
 
@@ -131,8 +127,6 @@ namespace GalriRex
                 MemoryStream dekriptovanStream = new MemoryStream();
                 dekriptovanStream.SetLength(0);
                 byte[] read = new byte[1000];
-                long regs = 0;
-                long lenght = filestream.Length;
                 int numreed = 1;
 
 
@@ -161,8 +155,6 @@ namespace GalriRex
 
                     // ...and write the decrypted contents to stream.
                     decStream.Write(read, 0, numreed);
-
-                    regs += numreed;
 
                 }
 
@@ -229,8 +221,6 @@ namespace GalriRex
             FileStream outputfilestream = new FileStream(outName, FileMode.OpenOrCreate, FileAccess.Write);
             outputfilestream.SetLength(0);
             byte[] read = new byte[1000];
-            long regs = 0;
-            long lenght = filestream.Length;
             int numreed = 1;
 
 
@@ -260,8 +250,6 @@ namespace GalriRex
 
                 // ...and write it to our encrypted file.
                 encStream.Write(read, 0, numreed);
-
-                regs += numreed;
 
             }
 
@@ -300,8 +288,6 @@ namespace GalriRex
 
             byte[] read = new byte[1000];
 
-            long regs = 0;
-            long lenght = plainStream.Length;
             int numreed = 1;
 
 
@@ -333,8 +319,6 @@ namespace GalriRex
 
                 // ...and write it to our encrypted stream.
                 encStream.Write(read, 0, numreed);
-
-                regs += numreed;
 
             }
 
@@ -383,8 +367,6 @@ namespace GalriRex
 
             byte[] read = new byte[1000];
 
-            long regs = 0;
-            long lenght = encryptedStream.Length;
 
             int numreed = 1;
 
@@ -415,8 +397,6 @@ namespace GalriRex
 
                 // ...and write the decrypted contents to stream.
                 decStream.Write(read, 0, numreed);
-
-                regs += numreed;
 
             }
 
